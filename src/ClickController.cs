@@ -5,6 +5,7 @@ public partial class ClickController : MonoBehaviour
     public Camera cm;
     private Player player;
     private BoxCollider2D playerCollider;
+    private Vector2 lastClickedPosition;
     private static float mapWidth = 10;
     private static float mapHeight = 10;
 
