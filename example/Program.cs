@@ -38,6 +38,7 @@ public static class Program
     public static void Build()
     {
         Engine.Reset();
+        guests = 0;
         playerPrefab = BuildPlayer();
         shurikenPrefab = BuildShuriken();
         tilePrefab = new GameObject("Tile");

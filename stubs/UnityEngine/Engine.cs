@@ -6,6 +6,8 @@ using System.Reflection;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("tests")]
+
 namespace UnityEngine
 {
     /// <summary>The part Unity plays: one call of Frame runs one frame of every active object.</summary>
