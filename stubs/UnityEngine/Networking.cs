@@ -72,7 +72,6 @@ namespace UnityEngine.Networking
         }
     }
 
-    [System.AttributeUsage(System.AttributeTargets.Field)]
     public class SyncVarAttribute : System.Attribute
     {
         public string hook;

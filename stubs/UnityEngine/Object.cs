@@ -206,7 +206,6 @@ namespace UnityEngine
         internal IEnumerator routine;
     }
 
-    [System.AttributeUsage(System.AttributeTargets.Field)]
     public class SerializeField : System.Attribute { }
 
     public class RangeAttribute : System.Attribute
