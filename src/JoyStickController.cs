@@ -35,9 +35,9 @@ public class JoyStickController : MonoBehaviour
 
     void Update()
     {
-        // Normalizing makes any stick deflection move a full moveSpeed per frame. With no touch
+        // Normalizing makes any stick deflection move a full moveSpeed per second. With no touch
         // the vector is zero, so the player stays put.
-        Vector2 newPosition = (Vector2)transform.position + leftController.GetTouchPosition.normalized * moveSpeed;
+        Vector2 newPosition = (Vector2)transform.position + leftController.GetTouchPosition.normalized * moveSpeed * Time.deltaTime;
         rb2d.MovePosition(BoundNewPositionInMap(newPosition));
 
         // Pushes of 0.5 or less are ignored, so a light touch does not toss. A toss also needs the

@@ -307,8 +307,8 @@ public class Jobs
         JoyStickController sticks = local.GetComponent<JoyStickController>();
         sticks.leftController.GetTouchPosition = new Vector2(0.3f, 0);
         Engine.Frame();
-        At(1, 0, local.transform);
-        Program.Seconds(0.2f);    // picks up the shurikens at (2, 0) and (3, 0) on its way
+        At(0.02f, 0, local.transform);    // 1 unit/s, not per frame
+        Program.Seconds(5);    // picks up the shurikens at (2, 0) and (3, 0) on its way
         At(4.9f, 0, local.transform);
         sticks.leftController.GetTouchPosition = Vector2.zero;
         TossesPastHalfOncePerHalfSecond(sticks.rightController, new Vector2(-1, 0));
