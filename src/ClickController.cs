@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class ClickController : MonoBehaviour
+public class ClickController : MonoBehaviour
 {
     public Camera cm;
     private Player player;
