@@ -22,11 +22,9 @@ public class Damager : NetworkBehaviour {
         if (!enabled)
             return;
 
-        GameObject gameObject = collision.gameObject;
-
-        if (gameObject.CompareTag("Player"))
+        if (collision.gameObject.CompareTag("Player"))
         {
-            Player player = gameObject.GetComponent<Player>();
+            Player player = collision.gameObject.GetComponent<Player>();
 
             // A shuriken never hurts or scores against its own thrower.
             if (player.Equals(shuriken.owner))
