@@ -58,12 +58,12 @@ public class MapGenerator : MonoBehaviour
         {
             for (int y = 0; y < height; y++)
             {
-                GameObject newTilePrefab = Instantiate(tilePrefab);
+                GameObject newTile = Instantiate(tilePrefab);
                 // Integer division centres even sizes, e.g. width 10 gives -4.5 to 4.5. Width 5
                 // gives -1.5 to 2.5.
-                newTilePrefab.transform.position = new Vector2(-width/2 + x + 0.5f, -height/2 + y + 0.5f);
-                newTilePrefab.GetComponent<SpriteRenderer>().color = map[x, y] == 1 ? Color.black : Color.white;
-                newTilePrefab.transform.parent = transform;
+                newTile.transform.position = new Vector2(-width/2 + x + 0.5f, -height/2 + y + 0.5f);
+                newTile.GetComponent<SpriteRenderer>().color = map[x, y] == 1 ? Color.black : Color.white;
+                newTile.transform.parent = transform;
             }
         }
     }
