@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 ///<summary>
-/// The difference here is that JoyStickTossController's position is decided by MovingJoyStick, which move or Rotate triggers Player's Network message.
-/// JoyStickController is decided by its own movement while MovingJoyStick triggers Player.Network message.
+/// The difference here is that JoyStickTossController's position is decided by JoyStickMoveController, which move or Rotate triggers Player's Network message.
+/// JoyStickController is decided by its own movement while JoyStickMoveController triggers Player.Network message.
 /// </summary>
 public class JoyStickController : MonoBehaviour
 {

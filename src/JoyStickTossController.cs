@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 ///<summary>
-/// This component only act on the Toss( =Shoot). Position is decided by JoyStickController.
+/// This component only act on the Toss( =Shoot). Position is decided by JoyStickMoveController.
 /// </summary>
 public class JoyStickTossController : MonoBehaviour
 {
